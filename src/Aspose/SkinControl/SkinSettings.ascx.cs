@@ -349,6 +349,12 @@ namespace SkinControl
                 return false;
             }
 
+            if (!IsColorCodeValid(textLinkColor.Text))
+            {
+                ErrorId = ErrorInvalidColor;
+                return false;
+            }
+
             if (!IsColorCodeValid(appBackgroundColor.Text))
             {
                 ErrorId = ErrorInvalidColor;

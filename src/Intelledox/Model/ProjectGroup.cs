@@ -1,0 +1,7 @@
+namespace Intelledox.Model
+{
+    public class ProjectGroup
+    {
+        public Skin Skin { get; set; }
+    }
+}
