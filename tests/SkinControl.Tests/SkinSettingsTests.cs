@@ -40,7 +40,7 @@ namespace SkinControl.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
 
-            serve = Process.Start(new ProcessStartInfo("bash", Path.Combine(root, "serve") + " " + port) { RedirectStandardOutput = true });
+            serve = Process.Start("bash", Path.Combine(root, "serve") + " " + port);
             Client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new Uri("http://127.0.0.1:" + port + "/") };
 
             // The first request waits while Mono compiles the page.
